@@ -2,7 +2,6 @@ using System.Security.Cryptography.X509Certificates;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 /// <summary>
@@ -51,10 +50,9 @@ public class ButtonManager : MonoBehaviour
     }
     public void HatChooserChoose()
     {
-        // Runs before the picker id is saved, so the PlayerPrefs value is read only after
-        // MaybeRandomiseHat has run.
-        Game.Instance.MaybeRandomiseHat();
+        // Saves the pick first, since MaybeRandomiseHat reads it from PlayerPrefs.
         PlayerPrefs.SetInt("hatId", UIManager.Instance.currentHatPickerId);
+        Game.Instance.MaybeRandomiseHat();
         UIManager.Instance.hatChooserPanel.SetActive(false);
         // When the picker was opened over the main menu, the menu is still showing, so isPanelOpen
         // stays true.

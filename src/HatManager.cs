@@ -14,9 +14,9 @@ public class HatManager : MonoBehaviour
             Instance = this;
         }
 
-        // Each character of the stored string is one hat; the default "000" means three hats, all
-        // locked.
-        hatsUnlocked = Helpers.GetBoolArrayFromPlayerPref("hatsUnlocked", "000");
+        // Each character of the stored string is one hat; the default "1000" means four hats, with
+        // only the first, the one a new player wears, unlocked.
+        hatsUnlocked = Helpers.GetBoolArrayFromPlayerPref("hatsUnlocked", "1000");
     }
 
     // Update is called once per frame
