@@ -20,11 +20,9 @@ public class FingerAnimation : MonoBehaviour
     private void Start()
     {
         SetState(AnimStates.Init);
-        // The start pose is captured after SetState, but SetFingerPosition still runs with the
-        // default pose; Init restores the real start pose on the first Update.
+        // The finger stays at its start pose; Init moves it there again on each loop.
         initialFingerPosition = finger.transform.position;
         initialFingerRotation = finger.transform.rotation;
-        SetFingerPosition();
     }
 
     // Update is called once per frame

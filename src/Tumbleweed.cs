@@ -15,11 +15,9 @@ public class Tumbleweed : MonoBehaviour
         aliveTime = 10f;
     }
 
-    // Update is called once per frame
-    private void Update()
+    // FixedUpdate runs at a fixed rate, so the wind's push does not depend on the frame rate.
+    private void FixedUpdate()
     {
-        // The wind force is applied every rendered frame, so the total push grows with the frame
-        // rate.
         rigidBody.AddForce(Game.Instance.wind);
         
         timer += Time.deltaTime;

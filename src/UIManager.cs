@@ -112,13 +112,13 @@ public class UIManager : MonoBehaviour
                 introHelpTextTimerReverse = true;
             }
 
-            // After fading below zero the hint is hidden, but doIntroHelpTextFade stays true and
-            // the timer keeps falling every frame.
+            // After fading below zero the hint is hidden and the fade stops.
             if (introHelpTextTimer < 0)
             {
                 if (introHelpText.activeSelf)
                 {
                     introHelpText.SetActive(false);
+                    doIntroHelpTextFade = false;
                 }
             }
 
