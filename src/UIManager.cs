@@ -234,6 +234,7 @@ public class UIManager : MonoBehaviour
         isPanelOpen = true;
 
         hatUnlockPanel.SetActive(true);
+        currentHatPickerId = hatId;
         RefreshUIHatIcon(hatId);
         unlockedHatName.text = HatManager.Instance.hatObjects[hatId].name;
     }

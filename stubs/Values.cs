@@ -102,7 +102,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         private static readonly Dictionary<string, object> prefs = new();
-        public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object value) ? (int)value : defaultValue;
+        public static int GetInt(string key) => prefs.TryGetValue(key, out object value) ? (int)value : 0;
         public static void SetInt(string key, int value) => prefs[key] = value;
         public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object value) ? (string)value : defaultValue;
         public static void SetString(string key, string value) => prefs[key] = value;

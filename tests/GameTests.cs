@@ -85,6 +85,7 @@ public class GameTests
         Run(LandOnNext, "wait 4", "click UnlockedHatClose");
         Assert.Equal("1110", PlayerPrefs.GetString("hatsUnlocked"));
         Assert.Equal(1, Round.currentHatId);
+        Assert.Equal(2, UI.currentHatPickerId);
         Assert.False(UI.isPanelOpen);
     }
 
