@@ -220,7 +220,7 @@ public class UIManager : MonoBehaviour
 
         GameObject spawnedHat = GameObject.Instantiate(HatManager.Instance.hatObjects[hatId]);
         spawnedHat.transform.parent = uiCameraHatParent.transform;
-        spawnedHat.transform.localPosition = new Vector3(0, 0, 0);
+        spawnedHat.transform.localPosition = Vector3.zero;
         spawnedHat.transform.localRotation = Quaternion.identity;
         // Layer 5 is Unity's built-in UI layer, which lets the UI camera render the preview.
         spawnedHat.layer = 5;
